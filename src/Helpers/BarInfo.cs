@@ -4,7 +4,5 @@ namespace PetitCalendar.Helpers;
 public class BarInfo
 {
     public string Title { get; set; } = "";
-    public string? BgColor { get; set; }
-    public bool IsStart { get; set; }
-    public bool IsEnd { get; set; }
+    public string BgColor { get; set; } = "";
 }
