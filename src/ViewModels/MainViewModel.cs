@@ -82,13 +82,15 @@ public class MainViewModel : ViewModelBase
             Background = bgColor != null ? ToBrush(bgColor, _settings.ScheduleBgOpacity) : Brushes.Transparent,
             ToolTipText = string.Join("\n", holidays.Concat(schedules.Select(s => string.IsNullOrEmpty(s.Alarm) ? s.Title : $"{s.Alarm} {s.Title}"))),
             Bars = schedules.Where(s => !string.IsNullOrEmpty(s.EndDate))
-                .Select(s => new BarInfo { Title = s.Title, BgColor = s.BgColor ?? s.FontColor ?? _settings.TodayIndicatorColor }).ToList(),
+                .Select(s => new BarInfo { Title = s.Title, BgColor = FirstColor(s.BgColor, s.FontColor, _settings.TodayIndicatorColor) }).ToList(),
             IndicatorDots = schedules.Where(s => string.IsNullOrEmpty(s.EndDate))
-                .Select(s => ToBrush(s.FontColor ?? s.BgColor ?? _settings.WeekdayColor, 1)).ToList(),
+                .Select(s => ToBrush(FirstColor(s.FontColor, s.BgColor, _settings.WeekdayColor), 1)).ToList(),
         };
         cell.HasIndicator = cell.IndicatorDots.Count > 0;
         return cell;
     }
+
+    private static string FirstColor(params string?[] colors) => colors.First(c => !string.IsNullOrEmpty(c))!;
 
     private static Brush ToBrush(string color, double opacity)
     {
