@@ -42,6 +42,7 @@ namespace PetitCalendar.Tests {
 		[Fact]
 		public void nextDateAndAlarmNameComeFromTheScheduleFile() {
 			DateTime next = DateTime.Today.AddDays(40);
+			if (next.Month == 2 && next.Day == 29) next = next.AddDays(1);
 			File.WriteAllText(file, "<schedule><item id=\"5\" year=\"0\" month=\"" + next.Month + "\" day=\"" + next.Day + "\" type=\"0\" alarm=\"7:30\">x</item>"
 				+ "<exclusion id=\"5\" year=\"" + next.Year + "\" month=\"" + next.Month + "\" day=\"" + next.Day + "\"/></schedule>");
 			CommonClass.setAlarmList();

@@ -199,7 +199,8 @@ namespace PetitCalendar.Tests {
 		public void alarmOfTodayOpensFormAlarmOnceAndItsChoicesAreSaved() {
 			DateTime today = DateTime.Today;
 			String day = "year=\"0\" month=\"0\" weekNum=\"0\" dayOfWeek=\"" + "日月火水木金土"[(int)today.DayOfWeek] + "\"";
-			String coming = DateTime.Now.AddMinutes(2).ToString("H:mm");
+			// 日付が変わる直前でも今日のうちの時刻にする
+			String coming = (DateTime.Now.AddMinutes(2).Date == today ? DateTime.Now.AddMinutes(2) : today.AddHours(23).AddMinutes(59)).ToString("H:mm");
 			writeSchedule("<item id=\"1\" " + day + " type=\"0\" alarm=\"" + coming + "\">会議</item>",
 				"<item id=\"2\" year=\"" + today.Year + "\" month=\"" + today.Month + "\" day=\"" + today.Day + "\" type=\"0\" alarm=\"" + coming + "\">歯医者</item>",
 				"<item id=\"3\" " + day + " type=\"0\" alarm=\"0:00\">済んだ</item>");
