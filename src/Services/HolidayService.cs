@@ -23,7 +23,6 @@ public class HolidayService
         public List<string> Deleted { get; set; } = new();
     }
 
-    private static readonly string[] StoredDayOfWeek = { "日", "月", "火", "水", "木", "金", "土" };
     private static readonly ChineseLunisolarCalendar Lunar = new();
 
     private readonly string _userFilePath;
@@ -142,7 +141,7 @@ public class HolidayService
                 "chinese_lunar" => LunarDate(h, year),
                 "vernal_equinox" => new DateTime(year, 3, EquinoxDay(year, 20.8431)),
                 "autumnal_equinox" => new DateTime(year, 9, EquinoxDay(year, 23.2488)),
-                _ when h.WeekNumber is int n && h.DayOfWeek != null => NthWeekday(year, h.Month, n, Array.IndexOf(StoredDayOfWeek, h.DayOfWeek)),
+                _ when h.WeekNumber is int n && h.DayOfWeek != null => NthWeekday(year, h.Month, n, Array.IndexOf(ScheduleService.StoredDayOfWeek, h.DayOfWeek)),
                 _ => new DateTime(year, h.Month, h.Day ?? 1)
             };
         }

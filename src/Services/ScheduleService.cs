@@ -6,7 +6,8 @@ namespace PetitCalendar.Services;
 /// <summary>予定（schedules.json）。変更の都度保存する。</summary>
 public class ScheduleService
 {
-    private static readonly string[] StoredDayOfWeek = { "日", "月", "火", "水", "木", "金", "土" };
+    /// <summary>保存形式の曜日（日～土）</summary>
+    internal static readonly string[] StoredDayOfWeek = { "日", "月", "火", "水", "木", "金", "土" };
 
     private readonly string _filePath;
     private readonly List<ScheduleItem> _items;
