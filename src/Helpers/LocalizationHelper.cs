@@ -23,9 +23,9 @@ public static class LocalizationHelper
         ["ja"] = "jp", ["ko"] = "kr", ["sv"] = "se", ["nb"] = "no", ["da"] = "dk", ["cs"] = "cz"
     };
 
-    private static CultureInfo _culture = new(DetectSystemLanguage());
-
     public static string CurrentLanguage { get; private set; } = DetectSystemLanguage();
+
+    private static CultureInfo _culture = new(CurrentLanguage);
     public static bool IsJapanese => GetBaseLanguage(CurrentLanguage) == "ja";
     public static bool IsChinese => GetBaseLanguage(CurrentLanguage) == "zh";
 
