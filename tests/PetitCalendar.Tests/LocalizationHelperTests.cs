@@ -14,6 +14,9 @@ public class LocalizationHelperTests : IDisposable
         Assert.Equal("第2金曜日", LocalizationHelper.GetString("RecNthFormat", 2, LocalizationHelper.GetDayOfWeekShort(DayOfWeek.Friday)));
         Assert.Equal("令和8年12月", LocalizationHelper.FormatYearMonth(2026, 12, true));
         Assert.Equal("2026年12月", LocalizationHelper.FormatYearMonth(2026, 12, false));
+        // 月だけ（祝日一覧の「1月第2月曜日」）と月日
+        Assert.Equal("1月", LocalizationHelper.GetString("DateFormatMD", 1, ""));
+        Assert.Equal("4月15日", LocalizationHelper.GetString("DateFormatMD", 4, 15));
 
         LocalizationHelper.SetLanguage("en-us");
         Assert.Equal("Every Fri", LocalizationHelper.GetString("RecWeeklyFormat", LocalizationHelper.GetDayOfWeekShort(DayOfWeek.Friday)));
