@@ -24,6 +24,8 @@ public class HolidayService
     }
 
     private static readonly ChineseLunisolarCalendar Lunar = new();
+    // 韓国の旧暦（新月が中国より一日遅れる年がある）
+    private static readonly KoreanLunisolarCalendar KoreanLunar = new();
 
     private readonly string _userFilePath;
     private readonly Dictionary<string, CountryData> _builtIn = new();
@@ -58,7 +60,7 @@ public class HolidayService
     public List<string> GetHolidayNames(int year, int month, int day)
     {
         var date = new DateTime(year, month, day);
-        return _activeCountries.SelectMany(Effective).Where(h => DateOf(h, year) == date).Select(h => h.Title).Distinct().ToList();
+        return _activeCountries.SelectMany(c => Effective(c).Where(h => DateOf(h, year, c) == date)).Select(h => h.Title).Distinct().ToList();
     }
 
     public IEnumerable<HolidayItem> GetAll() => _builtIn.Keys.SelectMany(Effective);
@@ -130,7 +132,7 @@ public class HolidayService
     }
 
     /// <summary>その年の祝日の日付（その年に無ければ null）</summary>
-    public static DateTime? DateOf(HolidayItem h, int year)
+    public static DateTime? DateOf(HolidayItem h, int year, string countryCode = "")
     {
         if (year < h.YearFrom || year > h.YearTo) return null;
         try
@@ -138,7 +140,7 @@ public class HolidayService
             return h.CalculationType switch
             {
                 "easter" => Easter(year).AddDays(h.DayOffset ?? 0),
-                "chinese_lunar" => LunarDate(h, year),
+                "chinese_lunar" => LunarDate(h, year, countryCode == "kr" ? KoreanLunar : Lunar),
                 "vernal_equinox" => new DateTime(year, 3, EquinoxDay(year, 20.8431)),
                 "autumnal_equinox" => new DateTime(year, 9, EquinoxDay(year, 23.2488)),
                 _ when h.WeekNumber is int n && h.DayOfWeek != null => NthWeekday(year, h.Month, n, Array.IndexOf(ScheduleService.StoredDayOfWeek, h.DayOfWeek)),
@@ -162,15 +164,15 @@ public class HolidayService
     }
 
     // 旧暦の月日（閏月は飛ばす）＋DayOffset。前年の旧暦の年に当たる日も探す
-    private static DateTime? LunarDate(HolidayItem h, int year)
+    private static DateTime? LunarDate(HolidayItem h, int year, EastAsianLunisolarCalendar lunar)
     {
         int month = h.LunarMonth ?? 1, day = h.LunarDay ?? 1;
         foreach (var lunarYear in new[] { year - 1, year })
         {
-            int leap = Lunar.GetLeapMonth(lunarYear);
+            int leap = lunar.GetLeapMonth(lunarYear);
             int index = leap > 0 && month >= leap ? month + 1 : month;
-            if (day > Lunar.GetDaysInMonth(lunarYear, index)) continue;
-            var date = Lunar.ToDateTime(lunarYear, index, day, 0, 0, 0, 0).AddDays(h.DayOffset ?? 0);
+            if (day > lunar.GetDaysInMonth(lunarYear, index)) continue;
+            var date = lunar.ToDateTime(lunarYear, index, day, 0, 0, 0, 0).AddDays(h.DayOffset ?? 0);
             if (date.Year == year) return date;
         }
         return null;

@@ -50,6 +50,8 @@ public class CountryHolidayTests : TempFolder
         Assert.Equal(new[] { "除夕" }, Names("cn", "2026-02-16"));
         Assert.Equal(new[] { "추석" }, Names("kr", "2026-09-25"));
         Assert.Equal(new[] { "설날 연휴" }, Names("kr", "2026-02-16"));
+        // 韓国の旧暦：2027年の설날は中国の春节より一日遅い
+        Assert.Equal(new[] { "설날" }, Names("kr", "2027-02-07"));
         // 閏月の年（2025年は閏6月）でも中秋節は8月15日
         Assert.Equal(new[] { "中秋节" }, Names("cn", "2025-10-06"));
     }
