@@ -106,7 +106,10 @@ namespace PetitCalendar.Tests {
 			field<ComboBox>(f, "comboBoxType").SelectedIndex = 3;
 			field<NumericUpDown>(f, "numericUpDownBirthYear").Value = 1990;
 			Assert.Equal("（平成2年）", field<Label>(f, "labelBirthYearWareki").Text);
-			Assert.StartsWith("36歳0ヶ月", field<ToolStripStatusLabel>(f, "toolStripStatusLabelAppointmentInfo").Text);
+			// 年齢は今日までの満年月（12月11日生まれ）
+			DateTime today = DateTime.Today;
+			int months = (today.Year - 1990) * 12 + today.Month - 12 - (today.Day < 11 ? 1 : 0);
+			Assert.StartsWith(months / 12 + "歳" + months % 12 + "ヶ月", field<ToolStripStatusLabel>(f, "toolStripStatusLabelAppointmentInfo").Text);
 			field<CheckBox>(f, "checkBoxAlarm").Checked = true;
 			field<DateTimePicker>(f, "dateTimePickerAlarm").Value = new DateTime(2000, 1, 1, 10, 5, 0);
 			// 色ダイアログで選んだのと同じ状態にする
