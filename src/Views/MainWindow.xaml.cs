@@ -21,7 +21,7 @@ public partial class MainWindow : Window
     private readonly HolidayService _holidayService;
     private readonly SettingsService _settingsService;
     private readonly MainViewModel _viewModel;
-    private readonly List<string> _pendingAlarms = new();
+    private readonly List<(ScheduleItem Item, string Message)> _pendingAlarms = new();
     private readonly DispatcherTimer _flashTimer = new() { Interval = TimeSpan.FromMilliseconds(500) };
     private AppSettings _settings;
 
@@ -85,9 +85,10 @@ public partial class MainWindow : Window
         if (!_settings.FlashAlarmIcon)
         {
             MessageBox.Show(this, message, LocalizationHelper.GetString("AppTitle"), MessageBoxButton.OK, MessageBoxImage.Information);
+            AcknowledgeAlarm(item);
             return;
         }
-        _pendingAlarms.Add(message);
+        _pendingAlarms.Add((item, message));
         _viewModel.IsAlarmFlashing = true;
         _flashTimer.Start();
     }
@@ -97,9 +98,21 @@ public partial class MainWindow : Window
         e.Handled = true;
         _flashTimer.Stop();
         _viewModel.IsAlarmFlashing = false;
-        var message = string.Join("\n\n", _pendingAlarms);
+        var alarms = _pendingAlarms.ToList();
         _pendingAlarms.Clear();
-        MessageBox.Show(this, message, LocalizationHelper.GetString("AppTitle"), MessageBoxButton.OK, MessageBoxImage.Information);
+        MessageBox.Show(this, string.Join("\n\n", alarms.Select(a => a.Message)), LocalizationHelper.GetString("AppTitle"), MessageBoxButton.OK, MessageBoxImage.Information);
+        foreach (var (item, _) in alarms) AcknowledgeAlarm(item);
+    }
+
+    // 一度きりの予定のアラームは表示したら消す（旧版 FormAlarm の OK と同じ）。繰り返しの予定は残す
+    private void AcknowledgeAlarm(ScheduleItem item)
+    {
+        var live = _scheduleService.GetById(item.Id);
+        if (live == null || live.Recurrence.Type != RecurrenceType.None || live.Alarm != item.Alarm) return;
+        var acknowledged = live.Clone();
+        acknowledged.Alarm = null;
+        _scheduleService.Update(acknowledged);
+        RefreshCalendar();
     }
 
     /// <summary>予定編集ウィンドウを開く（scheduleId があればその予定を選ぶ）</summary>
