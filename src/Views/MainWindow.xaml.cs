@@ -172,9 +172,11 @@ public partial class MainWindow : Window
         ApplySettings();
     }
 
-    /// <summary>祝日の国が変わったとき</summary>
-    public void ApplyHolidayCountry()
+    /// <summary>祝日の国が変わったとき（予定一覧で選んだ国を設定に入れて保存する）</summary>
+    public void ApplyHolidayCountry(string countryCode)
     {
+        _settings.SelectedHolidayCountry = countryCode;
+        _settingsService.Save(_settings);
         _holidayService.ApplySettings(_settings);
         _viewModel.Refresh();
     }

@@ -21,7 +21,12 @@ public partial class ScheduleListWindow : Window
         _scheduleService = scheduleService;
         _mainWindow = mainWindow;
         viewModel.RequestEditHoliday += EditHoliday;
-        viewModel.RequestHolidayCountryChanged += _ => mainWindow.ApplyHolidayCountry();
+        viewModel.RequestHolidayCountryChanged += mainWindow.ApplyHolidayCountry;
+        // 一覧での変更（予定の削除、祝日の追加・変更・削除・リセット）は月の行を読み直すので、カレンダーも描き直す
+        viewModel.PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(ScheduleListViewModel.MonthlyRows)) mainWindow.RefreshCalendar();
+        };
     }
 
     private void EditHoliday(HolidayItem? item, string countryCode)
@@ -29,12 +34,14 @@ public partial class ScheduleListWindow : Window
         var dialogViewModel = new HolidayEditViewModel(item, countryCode);
         if (new HolidayEditWindow(dialogViewModel) { Owner = this }.ShowDialog() != true) return;
         _viewModel.ApplyHolidayEdit(dialogViewModel.BuildItem(), countryCode, dialogViewModel.IsNew);
-        _mainWindow.RefreshCalendar();
     }
 
-    private void MonthlyGrid_SelectionChanged(object sender, SelectionChangedEventArgs e) => _viewModel.SelectedMonthlyItems = MonthlyGrid.SelectedItems;
-
-    private void AllGrid_SelectionChanged(object sender, SelectionChangedEventArgs e) => _viewModel.SelectedAllItems = AllGrid.SelectedItems;
+    // 表示中のタブの選択だけを渡す（表の SelectionChanged もタブへ上がってくる）
+    private void Tabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        _viewModel.SelectedMonthlyItems = Tabs.SelectedIndex == 0 ? MonthlyGrid.SelectedItems : null;
+        _viewModel.SelectedAllItems = Tabs.SelectedIndex == 1 ? AllGrid.SelectedItems : null;
+    }
 
     // 予定の行をダブルクリック：その日の編集ウィンドウでその予定を選ぶ
     private void Grid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
