@@ -47,7 +47,7 @@ namespace PetitCalendar {
 			if (comboBoxType.Text == "誕生日") {
 				/***** 誕生日の場合 *****/
 				// 誕生日変更時の年齢表示を更新
-				DateTime birthDay = new DateTime(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month, dateTimePicker1.Value.Day);	// 誕生日
+				DateTime birthDay = new DateTime(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month, Math.Min(dateTimePicker1.Value.Day, DateTime.DaysInMonth(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month)));	// 誕生日（2/29は平年なら2/28）
 				DateTime now = DateTime.Today;																											// 現在の日時
 				double _day = (now - birthDay).TotalDays;																								// 誕生日から現在までの日数
 
@@ -184,7 +184,7 @@ namespace PetitCalendar {
 				refreshByEvent = false;
 				{
 					pictureBoxType.Image = imageListType.Images[comboBoxType.SelectedIndex];
-					listViewItems.SelectedItems[0].ImageIndex = comboBoxType.SelectedIndex;
+					if (listViewItems.SelectedItems.Count > 0) listViewItems.SelectedItems[0].ImageIndex = comboBoxType.SelectedIndex;
 					checkBoxFontColor.Checked = false;
 					buttonFontColor.Visible = false;
 					buttonFontColor.BackColor = Color.White;
@@ -460,8 +460,10 @@ namespace PetitCalendar {
 
 		// toolStripボタン [保存] 既定のｲﾍﾞﾝﾄﾊﾝﾄﾞﾗ
 		private void toolStripButtonSave_Click(object sender, EventArgs e) {
-			this.saveSchedule(listViewItems.SelectedItems[0].Index);
-			this.Close();
+			// 選択行が無いときは直前に選択していた予定を保存する
+			this.saveSchedule(listViewItems.SelectedItems.Count > 0 ? listViewItems.SelectedItems[0].Index : justBeforeListViewSelectIndex);
+			// 保存に失敗したとき（[保存]が有効のまま）は閉じない
+			if (!toolStripButtonSave.Enabled) this.Close();
 		}
 
 		// toolStripボタン [削除] 既定のｲﾍﾞﾝﾄﾊﾝﾄﾞﾗ
@@ -562,7 +564,7 @@ namespace PetitCalendar {
 			// 和暦年号をラベルで表示
 			CultureInfo ci = new CultureInfo("ja-JP", true);
 			ci.DateTimeFormat.Calendar = new JapaneseCalendar();
-			DateTime birthDay = new DateTime(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month, dateTimePicker1.Value.Day);	// 誕生日
+			DateTime birthDay = new DateTime(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month, Math.Min(dateTimePicker1.Value.Day, DateTime.DaysInMonth(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month)));	// 誕生日（2/29は平年なら2/28）
 			labelBirthYearWareki.Text = birthDay.ToString("（ggy年）", ci);
 		}
 
@@ -609,6 +611,7 @@ namespace PetitCalendar {
 					}
 					if (!exists) {
 						MessageBox.Show("更新対象が見つかりません。");
+						return;
 					}
 				}
 
@@ -634,6 +637,8 @@ namespace PetitCalendar {
 
 				// dayに関してはValueを決めてから属性を付加する（Valueが無い場合は属性を付加しない）
 				item.RemoveAttribute("day");
+				item.RemoveAttribute("dayOfWeek");
+				item.RemoveAttribute("weekNum");
 				XmlAttribute XdayAttribute = doc.CreateAttribute("day");
 				XmlAttribute XdayOfWeekAttribute = doc.CreateAttribute("dayOfWeek");
 				XmlAttribute XWeekNumAttribute = doc.CreateAttribute("weekNum");

@@ -164,6 +164,41 @@ namespace PetitCalendar.Tests {
 		}
 
 		[Fact]
+		public void weeklyItemEditedIntoAFixedDayKeepsOnlyTheDay() {
+			writeSchedule("<item id=\"1\" year=\"0\" month=\"0\" weekNum=\"2\" dayOfWeek=\"金\" type=\"0\">第2金曜</item>");
+			FormEdit f = open("2026-12-11");
+			field<ComboBox>(f, "comboBoxDay").SelectedIndex = 0;
+			field<ToolStripButton>(f, "toolStripButtonSave").PerformClick();
+			XmlElement item = readItem("1");
+			Assert.Equal("11||", item.GetAttribute("day") + "|" + item.GetAttribute("weekNum") + "|" + item.GetAttribute("dayOfWeek"));
+		}
+
+		[Fact]
+		public void birthYearWithoutTheLeapDayCountsFromTheLastDayOfFebruary() {
+			writeSchedule();
+			FormEdit f = open("2028-02-29");
+			field<ComboBox>(f, "comboBoxType").SelectedIndex = 3;
+			field<NumericUpDown>(f, "numericUpDownBirthYear").Value = 2001;
+			Assert.Equal("（平成13年）", field<Label>(f, "labelBirthYearWareki").Text);
+		}
+
+		[Fact]
+		public void withNoRowSelectedTypeChangeAndSaveGoToTheItemLastShown() {
+			writeSchedule("<item id=\"1\" year=\"2026\" month=\"12\" day=\"11\" type=\"0\">一つ目</item>",
+				"<item id=\"2\" year=\"2026\" month=\"12\" day=\"11\" type=\"0\">二つ目</item>");
+			FormEdit f = open("2026-12-11");
+			ListView list = field<ListView>(f, "listViewItems");
+			list.Items[1].Selected = true;
+			list.SelectedItems.Clear();
+			field<ComboBox>(f, "comboBoxType").SelectedIndex = 2;
+			field<TextBox>(f, "textBoxMemo").Text = "二つ目を変更";
+			field<ToolStripButton>(f, "toolStripButtonSave").PerformClick();
+			Assert.True(f.IsDisposed);
+			Assert.Equal("一つ目|0", readItem("1").InnerText + "|" + readItem("1").GetAttribute("type"));
+			Assert.Equal("二つ目を変更|2", readItem("2").InnerText + "|" + readItem("2").GetAttribute("type"));
+		}
+
+		[Fact]
 		public void datePickerReloadsUnsavedChangesAskAndDeleteRemovesTheItem() {
 			writeSchedule("<item id=\"1\" year=\"2026\" month=\"12\" day=\"11\" type=\"0\">一つ目</item>",
 				"<item id=\"2\" year=\"2026\" month=\"12\" day=\"11\" type=\"0\">二つ目</item>",
