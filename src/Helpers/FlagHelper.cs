@@ -13,7 +13,7 @@ public static class FlagHelper
     public static DrawingImage GetFlag(string countryCode)
     {
         if (string.IsNullOrEmpty(countryCode)) return null!;
-        var code = countryCode.ToLower();
+        var code = countryCode.ToLowerInvariant();
         if (_cache.TryGetValue(code, out var cached)) return cached;
 
         DrawingGroup group = code switch

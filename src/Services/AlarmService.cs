@@ -84,7 +84,8 @@ namespace PetitCalendar.Services
                 DateTime occurrence;
                 if (sc.Recurrence.Type == RecurrenceType.None)
                 {
-                    if (sc.StartDate == null || !DateTime.TryParse(sc.StartDate, out var d)) continue;
+                    // A one-time schedule rings on its start date only, as recurring ones ring on today only
+                    if (sc.StartDate == null || !DateTime.TryParse(sc.StartDate, out var d) || d.Date != today) continue;
                     occurrence = d.Date;
                 }
                 else

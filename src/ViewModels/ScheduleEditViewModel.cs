@@ -186,7 +186,7 @@ public class ScheduleEditViewModel : ViewModelBase
     public ObservableCollection<string> EndYearOptions { get => _endYearOptions; set => SetProperty(ref _endYearOptions, value); }
 
     private string _endYear = "";
-    public string EndYear { get => _endYear; set { SetProperty(ref _endYear, value); MarkDirty(); } }
+    public string EndYear { get => _endYear; set { SetProperty(ref _endYear, value); UpdateEndDayOptions(); MarkDirty(); } }
 
     private ObservableCollection<string> _endMonthOptions = [];
     public ObservableCollection<string> EndMonthOptions { get => _endMonthOptions; set => SetProperty(ref _endMonthOptions, value); }
