@@ -157,10 +157,10 @@ public static class FlagHelper
     {
         var g = new DrawingGroup();
         g.Children.Add(Rect(Colors.White, 0, 0, W, H));
-        double cx2 = W / 2, cy2 = H / 2, r2 = 4.2;
-        var circle = new EllipseGeometry(new System.Windows.Point(cx2, cy2), r2, r2);
-        var top = new RectangleGeometry(new Rect(cx2 - r2, cy2 - r2, r2 * 2, r2));
-        var bot = new RectangleGeometry(new Rect(cx2 - r2, cy2, r2 * 2, r2));
+        double cx = W / 2, cy = H / 2, r = 4.2;
+        var circle = new EllipseGeometry(new System.Windows.Point(cx, cy), r, r);
+        var top = new RectangleGeometry(new Rect(cx - r, cy - r, r * 2, r));
+        var bot = new RectangleGeometry(new Rect(cx - r, cy, r * 2, r));
         // Red top half
         g.Children.Add(new GeometryDrawing(new SolidColorBrush(Color.FromRgb(0xCD, 0x2E, 0x3A)), null,
             new CombinedGeometry(GeometryCombineMode.Intersect, circle, top)));
@@ -193,9 +193,9 @@ public static class FlagHelper
     {
         var g = new DrawingGroup();
         g.Children.Add(Rect(Color.FromRgb(0x00, 0x6A, 0xA7), 0, 0, W, H));
-        double cx2 = W * 0.36, cy2 = H / 2, vt = 3, ht = 3;
-        g.Children.Add(Rect(Color.FromRgb(0xFE, 0xCC, 0x02), 0, cy2 - ht, W, ht * 2));
-        g.Children.Add(Rect(Color.FromRgb(0xFE, 0xCC, 0x02), cx2 - vt, 0, vt * 2, H));
+        double cx = W * 0.36, cy = H / 2, vt = 3, ht = 3;
+        g.Children.Add(Rect(Color.FromRgb(0xFE, 0xCC, 0x02), 0, cy - ht, W, ht * 2));
+        g.Children.Add(Rect(Color.FromRgb(0xFE, 0xCC, 0x02), cx - vt, 0, vt * 2, H));
         AddBorder(g); return g;
     }
 
@@ -220,8 +220,8 @@ public static class FlagHelper
         var g = new DrawingGroup();
         g.Children.Add(Rect(Color.FromRgb(0xC6, 0x0C, 0x30), 0, 0, W, H));
         double cx = W * 0.36, cy = H / 2;
-        double hw = 2.5, hh2 = 2.5;
-        g.Children.Add(Rect(Colors.White, 0, cy - hh2, W, hh2 * 2));
+        double hw = 2.5, hh = 2.5;
+        g.Children.Add(Rect(Colors.White, 0, cy - hh, W, hh * 2));
         g.Children.Add(Rect(Colors.White, cx - hw, 0, hw * 2, H));
         AddBorder(g); return g;
     }
@@ -294,12 +294,12 @@ public static class FlagHelper
         g.Children.Add(Rect(Color.FromRgb(0xFF, 0x00, 0x00), 0, 0, fw + 0.5, H));
         g.Children.Add(Rect(Colors.White, fw, 0, W - fw * 2 + 0.5, H));
         g.Children.Add(Rect(Color.FromRgb(0xFF, 0x00, 0x00), W - fw, 0, fw + 0.5, H));
-        var cx2 = W * 0.5; var cy = H * 0.5;
+        var cx = W * 0.5; var cy = H * 0.5;
         var pg = new PathGeometry();
-        var pf = new PathFigure { StartPoint = new System.Windows.Point(cx2, cy * 0.3), IsClosed = true };
-        pf.Segments.Add(new LineSegment(new System.Windows.Point(cx2 + 3.3, cy), true));
-        pf.Segments.Add(new LineSegment(new System.Windows.Point(cx2, cy + cy * 0.7), true));
-        pf.Segments.Add(new LineSegment(new System.Windows.Point(cx2 - 3.3, cy), true));
+        var pf = new PathFigure { StartPoint = new System.Windows.Point(cx, cy * 0.3), IsClosed = true };
+        pf.Segments.Add(new LineSegment(new System.Windows.Point(cx + 3.3, cy), true));
+        pf.Segments.Add(new LineSegment(new System.Windows.Point(cx, cy + cy * 0.7), true));
+        pf.Segments.Add(new LineSegment(new System.Windows.Point(cx - 3.3, cy), true));
         pg.Figures.Add(pf);
         g.Children.Add(new GeometryDrawing(new SolidColorBrush(Color.FromRgb(0xFF, 0x00, 0x00)), null, pg));
         AddBorder(g); return g;
@@ -337,8 +337,8 @@ public static class FlagHelper
         for (int i = 0; i < 5; i++)
         {
             double a = (i * 72 - 90) * Math.PI / 180;
-            double px2 = cx + r * Math.Cos(a), py = cy + r * Math.Sin(a);
-            g.Children.Add(Circle(Colors.White, px2, py, 1.3));
+            double px = cx + r * Math.Cos(a), py = cy + r * Math.Sin(a);
+            g.Children.Add(Circle(Colors.White, px, py, 1.3));
         }
         g.Children.Add(Circle(Colors.White, cx, cy, 1)); // center
         AddBorder(g); return g;
