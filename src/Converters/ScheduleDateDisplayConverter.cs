@@ -18,43 +18,43 @@ namespace PetitCalendar.Converters
             switch (item.Recurrence.Type)
             {
                 case RecurrenceType.Yearly:
-                    if (item.StartDate != null && DateTime.TryParse(item.StartDate, out var gyDate))
+                    if (item.StartDate != null && DateTime.TryParse(item.StartDate, out var yearlyDate))
                     {
                         // 例: 毎年 4月1日
-                        return LocalizationHelper.GetString("RecEveryYear") + " " + LocalizationHelper.GetString("DateFormatMD", gyDate.Month, gyDate.Day);
+                        return LocalizationHelper.GetString("RecEveryYear") + " " + LocalizationHelper.GetString("DateFormatMD", yearlyDate.Month, yearlyDate.Day);
                     }
                     return LocalizationHelper.GetString("RecEveryYear");
 
                 case RecurrenceType.Monthly:
-                    if (item.StartDate != null && DateTime.TryParse(item.StartDate, out var gmDate))
+                    if (item.StartDate != null && DateTime.TryParse(item.StartDate, out var monthlyDate))
                     {
                         // 例: 毎月 15
-                        return LocalizationHelper.GetString("RecEveryMonth") + " " + gmDate.Day.ToString();
+                        return LocalizationHelper.GetString("RecEveryMonth") + " " + monthlyDate.Day.ToString();
                     }
                     return LocalizationHelper.GetString("RecEveryMonth");
 
                 case RecurrenceType.Weekly:
-                    string gwDow = LocalizeDayOfWeek(item.Recurrence.DayOfWeek ?? "");
-                    return LocalizationHelper.GetString("RecWeeklyFormat", gwDow);
+                    string weeklyDow = LocalizeDayOfWeek(item.Recurrence.DayOfWeek ?? "");
+                    return LocalizationHelper.GetString("RecWeeklyFormat", weeklyDow);
 
                 case RecurrenceType.MonthlyWeekday:
-                    string gmDow = LocalizeDayOfWeek(item.Recurrence.DayOfWeek ?? "");
+                    string nthDow = LocalizeDayOfWeek(item.Recurrence.DayOfWeek ?? "");
                     int wn = item.Recurrence.WeekNumber ?? 0;
                     if (wn == -1)
                     {
-                        return LocalizationHelper.GetString("RecLastNthFormat", gmDow);
+                        return LocalizationHelper.GetString("RecLastNthFormat", nthDow);
                     }
-                    return LocalizationHelper.GetString("RecNthFormat", wn, gmDow);
+                    return LocalizationHelper.GetString("RecNthFormat", wn, nthDow);
 
                 default:
                     if (item.StartDate != null && DateTime.TryParse(item.StartDate, out var singleDate))
                     {
-                        string sText = LocalizationHelper.GetString("DateFormatYMD", singleDate.Year, singleDate.Month, singleDate.Day);
+                        string text = LocalizationHelper.GetString("DateFormatYMD", singleDate.Year, singleDate.Month, singleDate.Day);
                         if (!string.IsNullOrEmpty(item.EndDate) && DateTime.TryParse(item.EndDate, out var endDate))
                         {
-                            sText += "～" + LocalizationHelper.GetString("DateFormatYMD", endDate.Year, endDate.Month, endDate.Day);
+                            text += "～" + LocalizationHelper.GetString("DateFormatYMD", endDate.Year, endDate.Month, endDate.Day);
                         }
-                        return sText;
+                        return text;
                     }
                     return "";
             }
