@@ -281,7 +281,7 @@ public class ScheduleEditViewModel : ViewModelBase
         _ => "/Resources/Icons/normal.png",
     };
 
-    public bool IsBirthday => _typeIndex == 3;
+    public bool IsBirthday => _typeIndex == (int)ScheduleType.Birthday;
 
     private int _birthYear = 2000;
 
@@ -457,7 +457,7 @@ public class ScheduleEditViewModel : ViewModelBase
         if (IsHolidaySelected)
         {
             Title = _selectedSchedule.Title;
-            TypeIndex = 5;
+            TypeIndex = (int)ScheduleType.NationalHoliday;
             _isLoading = false;
             return;
         }
@@ -476,14 +476,14 @@ public class ScheduleEditViewModel : ViewModelBase
         {
             case RecurrenceType.Yearly:
                 _startYear = EveryYear;
-                if (_selectedSchedule.StartDate != null && DateTime.TryParse(_selectedSchedule.StartDate, out var date))
-                { _startMonth = FormatMonth(date.Month); _startDay = FormatDay(date.Day); }
+                if (_selectedSchedule.StartDate != null && DateTime.TryParse(_selectedSchedule.StartDate, out var yearlyDate))
+                { _startMonth = FormatMonth(yearlyDate.Month); _startDay = FormatDay(yearlyDate.Day); }
                 break;
             case RecurrenceType.Monthly:
                 _startYear = YearLabel();
                 _startMonth = EveryMonth;
-                if (_selectedSchedule.StartDate != null && DateTime.TryParse(_selectedSchedule.StartDate, out var d2))
-                    _startDay = FormatDay(d2.Day);
+                if (_selectedSchedule.StartDate != null && DateTime.TryParse(_selectedSchedule.StartDate, out var monthlyDate))
+                    _startDay = FormatDay(monthlyDate.Day);
                 break;
             case RecurrenceType.Weekly:
                 _startYear = YearLabel();
@@ -504,13 +504,12 @@ public class ScheduleEditViewModel : ViewModelBase
                 }
                 break;
             default:
-                if (_selectedSchedule.StartDate != null && DateTime.TryParse(_selectedSchedule.StartDate, out var date3))
+                if (_selectedSchedule.StartDate != null && DateTime.TryParse(_selectedSchedule.StartDate, out var startDate))
                 {
-                    _startYear = FormatYear(date3.Year);
-                    _startMonth = FormatMonth(date3.Month);
-                    _startDay = FormatDay(date3.Day);
-                    var nDay = FormatDay(date3.Day);
-                    if (!StartDayOptions.Contains(nDay)) StartDayOptions.Insert(0, nDay);
+                    _startYear = FormatYear(startDate.Year);
+                    _startMonth = FormatMonth(startDate.Month);
+                    _startDay = FormatDay(startDate.Day);
+                    if (!StartDayOptions.Contains(_startDay)) StartDayOptions.Insert(0, _startDay);
                     if (!StartYearOptions.Contains(_startYear)) StartYearOptions.Insert(0, _startYear);
                     if (!StartMonthOptions.Contains(_startMonth)) StartMonthOptions.Insert(0, _startMonth);
                 }
