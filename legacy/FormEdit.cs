@@ -857,7 +857,7 @@ namespace PetitCalendar {
 							if (comboBoxType.Text == "誕生日") {
 								// 誕生日の場合は西暦の誕生年を表示
 								if (((XmlElement)xn).HasAttribute("birthYear")) {
-									numericUpDownBirthYear.Value = (Decimal)Convert.ToInt32(xn.Attributes["birthYear"].Value);
+									numericUpDownBirthYear.Value = Convert.ToInt32(xn.Attributes["birthYear"].Value);
 								}
 								labelBirthYearSeireki.Visible = true;
 								numericUpDownBirthYear.Visible = true;

@@ -584,7 +584,7 @@ public class OptionViewModel : Helpers.ViewModelBase
                 var country = countryNames.GetValueOrDefault(opt.Code);
                 if (country != null) name = $"{name} - {country}";
                 opt.Label = name == nativeName
-                    ? $"{nativeName}"
+                    ? nativeName
                     : $"{name} ({nativeName})";
             }
         }
