@@ -1,7 +1,3 @@
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
-using PetitCalendar.Helpers;
-
 using System.Text.Json.Serialization;
 
 namespace PetitCalendar.Models

@@ -1,9 +1,7 @@
 using System;
 
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
 
 using PetitCalendar.Helpers;
 using PetitCalendar.Models;
