@@ -38,6 +38,12 @@ namespace PetitCalendar {
 			setFormEdit(_id);
 		}
 
+		// 誕生年と予定日の月日から誕生日を求める（2/29は平年なら2/28）
+		private DateTime getBirthDay() {
+			int birthYear = Convert.ToInt32(numericUpDownBirthYear.Value);
+			return new DateTime(birthYear, dateTimePicker1.Value.Month, Math.Min(dateTimePicker1.Value.Day, DateTime.DaysInMonth(birthYear, dateTimePicker1.Value.Month)));
+		}
+
 		private void refreshStatusBar(){
 			// ステータスバーの予定数表示を更新
 			toolStripStatusLabelNumOfAppointments.Text = listViewItems.Items.Count.ToString() + "件の予定";
@@ -47,7 +53,7 @@ namespace PetitCalendar {
 			if (comboBoxType.Text == "誕生日") {
 				/***** 誕生日の場合 *****/
 				// 誕生日変更時の年齢表示を更新
-				DateTime birthDay = new DateTime(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month, Math.Min(dateTimePicker1.Value.Day, DateTime.DaysInMonth(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month)));	// 誕生日（2/29は平年なら2/28）
+				DateTime birthDay = getBirthDay();	// 誕生日
 				DateTime now = DateTime.Today;																											// 現在の日時
 				double _day = (now - birthDay).TotalDays;																								// 誕生日から現在までの日数
 
@@ -564,7 +570,7 @@ namespace PetitCalendar {
 			// 和暦年号をラベルで表示
 			CultureInfo ci = new CultureInfo("ja-JP", true);
 			ci.DateTimeFormat.Calendar = new JapaneseCalendar();
-			DateTime birthDay = new DateTime(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month, Math.Min(dateTimePicker1.Value.Day, DateTime.DaysInMonth(Convert.ToInt32(numericUpDownBirthYear.Value), dateTimePicker1.Value.Month)));	// 誕生日（2/29は平年なら2/28）
+			DateTime birthDay = getBirthDay();	// 誕生日
 			labelBirthYearWareki.Text = birthDay.ToString("（ggy年）", ci);
 		}
 
